@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Follow : MonoBehaviour {
+
+	public Transform followTarget;
+
+	void Awake(){
+		transform.position = followTarget.transform.position;
+	}
+
+	void Update(){
+		transform.position = followTarget.transform.position;
+	}
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public struct CameraPositionInfluence
+{
+	public Transform cameraPositionTarget;
+	public Transform cameraLookAtTarget;
+	
+	public SphereCollider cameraArea;
+}

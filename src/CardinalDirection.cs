@@ -1,0 +1,8 @@
+public enum CardinalDirection
+{
+	None,
+	North,
+	South,
+	East,
+	West,
+}

@@ -1,0 +1,11 @@
+public enum CounterType
+{
+	Points,
+	Gold,
+	Maps,
+	Potions,
+	FlashBatteries,
+	GrappleHooks,
+	Gems,
+	Compasses,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct ItemCount 
+{
+	public Vector2 position;
+	public int number;
+}

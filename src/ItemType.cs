@@ -1,0 +1,11 @@
+public enum ItemType
+{
+	None,
+	Map,
+	FlareGun,
+	FlashBattery,
+	GrappleHook,
+	Compass,
+	Gem,
+	Potion,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public struct LevelPartPath {
+	public LevelPart currentStep;
+	public LevelPartType pathToType;
+	public int numberOfRoomsTillEnd;
+	
+}

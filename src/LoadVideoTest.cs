@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent( typeof ( MeshRenderer ))]
+[RequireComponent( typeof (AudioSource))]
+public class LoadVideoTest : MonoBehaviour {
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct PhotoTripletResult{
+	public int points;
+	public string name;
+}

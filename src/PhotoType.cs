@@ -1,0 +1,8 @@
+public enum PhotoType
+{
+	None,
+	Skeleton,
+	Plant,
+	Artefact,
+	Monster,
+}

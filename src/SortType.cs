@@ -1,0 +1,5 @@
+internal enum SortType
+{
+	Standard,
+	Quick,
+}

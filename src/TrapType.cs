@@ -1,0 +1,6 @@
+public enum TrapType
+{
+	None,
+	Pit,
+	Monster,
+}

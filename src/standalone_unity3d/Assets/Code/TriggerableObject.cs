@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class TriggerableObject : MonoBehaviour
+{
+	public abstract void Activate();
+}
