@@ -130,7 +130,7 @@ public class RoomController : MonoBehaviour
 					hasSnakeNeighbour = true;
 					hasSoundingNeighbour = true;
 				}
-				if (neighbour.chestPosition != ChestPosition.NoChest && !neighbour.templePartCreator.treasureChest.Triggered)
+				if (neighbour.chestPosition != CardinalDirection.None && !neighbour.templePartCreator.treasureChest.Triggered)
 				{
 					audioList.Add(treasureRoomSound);
 					hasTreasureNeighbour = true;
