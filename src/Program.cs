@@ -11,6 +11,8 @@ public static class Program
 		switch (build)
 		{
 			case "templetour": scenes = Builds.TempleTour(); break;
+			case "prototype": scenes = Builds.Prototype(); break;
+			case "sorttest": scenes = Builds.SortTest(); break;
 			default:
 				Console.Error.WriteLine("unknown build: " + build + " (templetour, prototype, sorttest)");
 				return 2;

@@ -12,4 +12,19 @@ public static class Builds
 			new SceneDef("GameMainScene", GameScene.GameMainScene),
 		};
 	}
+
+	public static SceneDef[] Prototype()
+	{
+		return new SceneDef[] {
+			new SceneDef("FogField", global::Prototype.FogField),
+			new SceneDef("Again", global::Prototype.Again),
+		};
+	}
+
+	public static SceneDef[] SortTest()
+	{
+		return new SceneDef[] {
+			new SceneDef("SortTest", SortTestScene.SortTestScreen),
+		};
+	}
 }

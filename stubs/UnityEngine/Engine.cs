@@ -51,7 +51,7 @@ namespace UnityEngine
 		// a template object outside the scene: it gets no messages and FindObjectOfType does not see it
 		public static GameObject Prefab(string name) { return new GameObject(name, false); }
 
-		// starts a build afresh: every object goes, then scene 0 is loaded
+		// starts a build afresh: every object goes, then scene 0 is loaded and its first frame played
 		public static void Start(SceneDef[] build)
 		{
 			foreach (GameObject go in sceneObjects.ToArray()) Kill(go);
@@ -66,6 +66,7 @@ namespace UnityEngine
 			frameCount = 0;
 			pendingLevel = -1;
 			Load(0, false);
+			Frame();
 		}
 
 		internal static void RequestLevel(int index)

@@ -22,7 +22,7 @@ public class FrontEndTests
 			p.Do("wait 1");
 			Assert.Equal(1, Engine.loadedLevel);
 			Assert.Contains("Texture \"logo\"", p.Screen());
-			p.Do("wait 4.5");
+			p.Do("wait 4");
 			Assert.Equal(1, Engine.loadedLevel);
 			p.Do("wait 1");
 			Assert.Equal(2, Engine.loadedLevel);
