@@ -386,7 +386,7 @@ public class LevelBuilder : MonoBehaviour
 
 
         //finally raise the current level number for next time
-        currentLevel++;
+        if (!creatingNewLevel) currentLevel++;
     }
 
     public void JumpToLevel(int newCurrentLevel)

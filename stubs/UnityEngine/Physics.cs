@@ -152,7 +152,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		const int IgnoreRaycastLayer = 2;
+		internal const int IgnoreRaycastLayer = 2;
 		// how far a controller may touch a solid (stand on a floor, lean on a wall) without counting as inside it
 		internal const float Skin = 0.01f;
 
@@ -280,7 +280,7 @@ namespace UnityEngine
 			Camera cam = Camera.main;
 			if (cam == null) { ResetPhysics(); return; }
 			RaycastHit hit;
-			Collider over = Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, ~0) ? hit.collider : null;
+			Collider over = Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, ~(1 << Physics.IgnoreRaycastLayer)) ? hit.collider : null;
 			if (!ReferenceEquals(over, mouseOver))
 			{
 				if (mouseOver != null) Physics.Tell(mouseOver.gameObject, "OnMouseExit");

@@ -85,7 +85,7 @@ namespace UnityEngine
 		}
 	}
 
-	// a plain key-value text file, "key<TAB>i|f<TAB>value" a line
+	// a plain key-value text file, "key<TAB>value" a line
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> values;
