@@ -187,7 +187,7 @@ public class GameGUIController : MonoBehaviour {
             MiniMapStartFadeIn();
             TouristController.Instance().IgnoreInput = true;
         }
-        else {
+        else if (miniMap.IsActive()) {
             MiniMapStartFadeOut();
             GameGUIStartFadeIn();
             TouristController.Instance().IgnoreInput = false;
