@@ -114,9 +114,12 @@ namespace UnityEngine
 		static int guiDepth;
 		// the origins of the open groups, scroll views and areas, on the GUI plane before the matrix
 		static List<Vector2> origins = new List<Vector2>();
+		// and what each lets be seen, on screen: a control outside is neither seen nor clicked, one partly outside is cut
+		static List<Rect> clips = new List<Rect>();
 		static List<GUIControl> drawn = new List<GUIControl>(), last = new List<GUIControl>();
 		static Dictionary<Behaviour, int> depths = new Dictionary<Behaviour, int>();
 		static Behaviour owner;
+		internal static string OwnerKey { get { return owner == null ? "" : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(owner).ToString(); } }
 		static int interactiveCount;
 		// the control the mouse was pressed on, until it is released
 		static GUIControl target;
@@ -134,6 +137,7 @@ namespace UnityEngine
 			drawn = new List<GUIControl>();
 			last = new List<GUIControl>();
 			depths.Clear();
+			GUILayout.lastFrame.Clear();
 			target = null;
 			owner = null;
 			guiDepth = 0;
@@ -147,6 +151,7 @@ namespace UnityEngine
 			guiColor = Color.white;
 			currentSkin = defaultSkin;
 			origins.Clear();
+			clips.Clear();
 			GUILayout.Clear();
 			interactiveCount = 0;
 		}
@@ -225,11 +230,28 @@ namespace UnityEngine
 
 		static Vector2 origin { get { return origins.Count > 0 ? origins[origins.Count - 1] : Vector2.zero; } }
 
-		internal static void PushOrigin(float x, float y) { origins.Add(origin + new Vector2(x, y)); }
+		static Rect clip { get { return clips.Count > 0 ? clips[clips.Count - 1] : new Rect(0, 0, Screen.width, Screen.height); } }
 
-		internal static void PopOrigin() { if (origins.Count > 0) origins.RemoveAt(origins.Count - 1); }
+		// a group, scroll view or area: its contents are placed from (x, y) and cut to the visible rect
+		internal static void PushOrigin(float x, float y, Rect visible)
+		{
+			clips.Add(Cut(ToScreen(visible), clip));
+			origins.Add(origin + new Vector2(x, y));
+		}
 
-		static Rect ToScreen(Rect r)
+		internal static void PopOrigin()
+		{
+			if (origins.Count > 0) origins.RemoveAt(origins.Count - 1);
+			if (clips.Count > 0) clips.RemoveAt(clips.Count - 1);
+		}
+
+		static Rect Cut(Rect a, Rect b)
+		{
+			float x = Math.Max(a.x, b.x), y = Math.Max(a.y, b.y);
+			return new Rect(x, y, Math.Max(0, Math.Min(a.x + a.width, b.x + b.width) - x), Math.Max(0, Math.Min(a.y + a.height, b.y + b.height) - y));
+		}
+
+		internal static Rect ToScreen(Rect r)
 		{
 			Vector2 o = origin;
 			Vector3 a = guiMatrix.MultiplyPoint(new Vector3(r.x + o.x, r.y + o.y, 0));
@@ -244,12 +266,12 @@ namespace UnityEngine
 			GUIControl c = new GUIControl();
 			c.kind = kind;
 			c.text = text;
-			c.rect = ToScreen(position);
+			c.rect = Cut(ToScreen(position), clip);
 			c.owner = owner;
 			c.depth = guiDepth;
 			c.order = drawn.Count;
 			c.id = id;
-			drawn.Add(c);
+			if (c.rect.width > 0 && c.rect.height > 0) drawn.Add(c);
 			return c;
 		}
 
@@ -273,19 +295,19 @@ namespace UnityEngine
 
 		// ---- the controls
 
-		public static void BeginGroup(Rect position) { PushOrigin(position.x, position.y); }
+		public static void BeginGroup(Rect position) { PushOrigin(position.x, position.y, position); }
 
 		public static void BeginGroup(Rect position, string text, GUIStyle style)
 		{
 			Add("Group", Text(text, null, style), position, -1);
-			PushOrigin(position.x, position.y);
+			PushOrigin(position.x, position.y, position);
 		}
 
 		public static void EndGroup() { PopOrigin(); }
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
-			PushOrigin(position.x - scrollPosition.x - viewRect.x, position.y - scrollPosition.y - viewRect.y);
+			PushOrigin(position.x - scrollPosition.x - viewRect.x, position.y - scrollPosition.y - viewRect.y, position);
 			return scrollPosition;
 		}
 
@@ -303,7 +325,8 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Add("Texture", Name(image), position, -1); }
 
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { Add("Texture", Name(image), position, -1); }
+		// listed with the part of the texture drawn (a counter's digit, say)
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { Add("Texture", Name(image) + " " + texCoords, position, -1); }
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.GetStyle("button")); }
 
@@ -343,16 +366,19 @@ namespace UnityEngine
 		}
 
 		// a slider held by the mouse takes the value where the mouse is along it
-		internal static float Slide(GUIControl c, float value, float min, float max)
+		// the value where the mouse is along the slider's whole length (on screen, uncut)
+		internal static float Slide(GUIControl c, Rect whole, float value, float min, float max)
 		{
-			if (!IsHot(c) || !(Input.held || Input.down || Input.up) || c.rect.width <= 0) return value;
-			float t = (mousePoint.x - c.rect.x) / c.rect.width;
+			if (!IsHot(c) || !(Input.held || Input.down || Input.up) || whole.width <= 0) return value;
+			float t = (mousePoint.x - whole.x) / whole.width;
 			return min + Math.Max(0f, Math.Min(1f, t)) * (max - min);
 		}
 	}
 
 	// placed in one pass as the calls come: a vertical group goes down, a horizontal one goes right; an element takes
-	// the Width/Height it is given, else the remaining width (in a horizontal group: its content's width) and 24 high
+	// the Width/Height it is given, else the remaining width (in a horizontal group: its content's width) and 24 high.
+	// In a horizontal group, what stretches (a group or a slider given no width) shares the width that the group's
+	// fixed parts left over in the last frame, as Unity's two-pass layout would give it.
 	public static class GUILayout
 	{
 		class Group
@@ -362,11 +388,29 @@ namespace UnityEngine
 			internal float fixedWidth = -1, fixedHeight = -1;
 			internal float along, across; // used along its direction; the largest size across it
 			internal float remaining { get { return horizontal ? width - along : width; } }
+			internal string key;          // a horizontal group's: its owner and its place in the owner's OnGUI
+			internal float stretched;     // a horizontal group's width given to what stretches
+			internal int stretching;
 		}
 
 		static List<Group> groups = new List<Group>();
+		static int horizontals;
+		// for each horizontal group of the last frame: its fixed parts' width and how many parts stretched
+		internal static Dictionary<string, float[]> lastFrame = new Dictionary<string, float[]>();
 
-		internal static void Clear() { groups.Clear(); }
+		internal static void Clear() { groups.Clear(); horizontals = 0; }
+
+		// the width a stretching element gets in the current group
+		static float Stretch()
+		{
+			Group g = top;
+			float[] last;
+			if (!g.horizontal) return g.width;
+			g.stretching++;
+			float w = g.key != null && lastFrame.TryGetValue(g.key, out last) ? (g.width - last[0]) / Math.Max(1, last[1]) : g.width - g.along;
+			g.stretched += w;
+			return w;
+		}
 
 		// outside any area, the whole screen
 		static Group top
@@ -415,7 +459,8 @@ namespace UnityEngine
 			g.y = parent.horizontal ? parent.y : parent.y + parent.along;
 			g.fixedWidth = Option(options, true, -1);
 			g.fixedHeight = Option(options, false, -1);
-			g.width = g.fixedWidth >= 0 ? g.fixedWidth : parent.remaining;
+			g.width = g.fixedWidth >= 0 ? g.fixedWidth : Stretch();
+			if (horizontal) g.key = GUI.OwnerKey + ":" + horizontals++;
 			groups.Add(g);
 		}
 
@@ -425,6 +470,7 @@ namespace UnityEngine
 			if (groups.Count == 0) return;
 			Group g = groups[groups.Count - 1];
 			groups.RemoveAt(groups.Count - 1);
+			if (g.key != null) lastFrame[g.key] = new float[] { g.along - g.stretched, g.stretching };
 			float w = g.fixedWidth >= 0 ? g.fixedWidth : (g.horizontal ? g.along : g.width);
 			float h = g.fixedHeight >= 0 ? g.fixedHeight : (g.horizontal ? g.across : g.along);
 			Advance(top, w, h);
@@ -433,7 +479,7 @@ namespace UnityEngine
 		public static void BeginArea(Rect screenRect)
 		{
 			GUI.Add("Area", "", screenRect, -1);
-			GUI.PushOrigin(screenRect.x, screenRect.y);
+			GUI.PushOrigin(screenRect.x, screenRect.y, screenRect);
 			Group area = new Group();
 			area.width = screenRect.width;
 			area.fixedHeight = screenRect.height;
@@ -483,9 +529,9 @@ namespace UnityEngine
 		// a slider stretches: it takes the remaining width in a horizontal group too
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
 		{
-			Rect r = Next(top.remaining, 20, options);
+			Rect r = Next(Option(options, true, -1) >= 0 ? 0 : Stretch(), 20, options);
 			GUIControl c = GUI.Add("Slider", GUI.Text("", null, GUI.skin.GetStyle("horizontalslider")), r, GUI.NextId());
-			return GUI.Slide(c, value, leftValue, rightValue);
+			return GUI.Slide(c, GUI.ToScreen(r), value, leftValue, rightValue);
 		}
 	}
 }

@@ -58,10 +58,10 @@ public class FrontEndTests
 			Assert.Equal(0.5f, MusicController.Instance().MusicMasterVolume);
 			p.Do("click OK", "click settingsButton", "wait 2");
 			// the music slider is the upper one, the sound slider the lower one (y from the bottom of the screen)
-			p.Do("click 300 150", "click 500 85");
+			p.Do("click 259 150", "click 388 85");
 			float music = MusicController.Instance().MusicMasterVolume, sound = SoundController.Instance().soundVolume;
-			Assert.InRange(music, 0.3f, 0.45f);
-			Assert.InRange(sound, 0.65f, 0.8f);
+			Assert.InRange(music, 0.35f, 0.45f);
+			Assert.InRange(sound, 0.7f, 0.8f);
 			p.Do("quit");
 
 			using (Play again = p.Restart(Builds.TempleTour()))

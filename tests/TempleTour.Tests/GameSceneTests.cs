@@ -42,7 +42,7 @@ public class GameSceneTests
 
 			// the level number grows in the middle of the screen over the first tutorial pop-up
 			string start = p.Screen();
-			Assert.Equal(2, Count(start, "Texture \"levelNumbers\""));
+			Assert.Equal(2, Count(start, "Texture \"levelNumbers "));
 			Assert.Contains("Label \"Moving Around\"", start);
 			Assert.Contains("Label \"Click on the floor to walk there. Find the key, then the exit.\"", start);
 
@@ -62,9 +62,9 @@ public class GameSceneTests
 		{
 			p.Do("click START", "wait 2", "click Show Tutorial", "click OK", "wait 1");
 			string hud = p.Screen();
-			Assert.Equal(2, Count(hud, "Texture \"pointCounterNumbers\""));
-			Assert.Equal(2, Count(hud, "Texture \"goldCounterNumbers\""));
-			Assert.Contains("Texture \"hookIcon\" (1660, 20, 64, 64)", hud);
+			Assert.Equal(2, Count(hud, "Texture \"pointCounterNumbers "));
+			Assert.Equal(2, Count(hud, "Texture \"goldCounterNumbers "));
+			Assert.DoesNotContain("hookIcon", hud);
 
 			// hovering a HUD button explains it; a click on the inventory button slides the six counters in
 			Assert.Contains("Label \"Shows which items you have.\"", p.Do("mouse 1516 460", "screen"));
@@ -81,7 +81,7 @@ public class GameSceneTests
 
 			// each room entered gives 10 points: the point counter shows two digits
 			p.Do("walk 241 241", "wait 3");
-			Assert.Equal(3, Count(p.Screen(), "Texture \"pointCounterNumbers\""));
+			Assert.Equal(3, Count(p.Screen(), "Texture \"pointCounterNumbers "));
 
 			// the mini-map asks for a map part, then shows the room visited; X closes it
 			string ask = p.Do("key M", "wait 1", "screen");
