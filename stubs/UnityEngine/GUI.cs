@@ -305,8 +305,11 @@ namespace UnityEngine
 
 		public static void EndGroup() { PopOrigin(); }
 
+		// as Unity's, the scroll position stays within the view (a drag past the end stops there)
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
+			scrollPosition.x = Math.Max(0, Math.Min(scrollPosition.x, viewRect.width - position.width));
+			scrollPosition.y = Math.Max(0, Math.Min(scrollPosition.y, viewRect.height - position.height));
 			PushOrigin(position.x - scrollPosition.x - viewRect.x, position.y - scrollPosition.y - viewRect.y, position);
 			return scrollPosition;
 		}
