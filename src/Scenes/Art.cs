@@ -27,7 +27,7 @@ public static class Art
 		foreach (string c in clips)
 		{
 			string[] parts = c.Split(':');
-			a.AddClip(Clip(parts[0], parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f), parts[0]);
+			AddClip(a, parts[0], parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f);
 		}
 		return a;
 	}

@@ -70,7 +70,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
+		static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
 		// press the mouse at a screen point for one frame, then let go (and one frame more to draw what the click did)
 		static void Click(Vector3 point)

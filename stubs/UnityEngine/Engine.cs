@@ -32,11 +32,10 @@ namespace UnityEngine
 		// the exceptions that the game's messages threw, as Unity logs them and goes on
 		public static List<Exception> Errors = new List<Exception>();
 		public static int loadedLevel { get; private set; }
-		public static int frameCount { get; private set; }
 
 		internal static void Print(object message) { Log.WriteLine(message); }
 
-		public static int LayerIndex(string name)
+		internal static int LayerIndex(string name)
 		{
 			int i = layers.IndexOf(name);
 			if (i < 0) { layers.Add(name); i = layers.Count - 1; }
@@ -63,7 +62,6 @@ namespace UnityEngine
 			ResetPhysics();
 			PlayerPrefs.Reload();
 			scenes = build;
-			frameCount = 0;
 			pendingLevel = -1;
 			Load(0, false);
 			Frame();
@@ -120,7 +118,7 @@ namespace UnityEngine
 		}
 
 		// one frame of 1/30 s
-		public static void Frame()
+		internal static void Frame()
 		{
 			GUI.BeginInput();
 			foreach (Behaviour b in Behaviours())
@@ -141,7 +139,6 @@ namespace UnityEngine
 				if (go.active && !go.IsGone)
 					foreach (Component c in go.components.ToArray()) c.Tick(Time.deltaTime);
 			Input.EndFrame();
-			frameCount++;
 			foreach (Object o in destroyQueue.ToArray()) Kill(o);
 			destroyQueue.Clear();
 			if (pendingLevel >= 0) Load(pendingLevel, true);
@@ -204,7 +201,7 @@ namespace UnityEngine
 		}
 
 		// ends the game: OnApplicationQuit to every object
-		public static void Quit() { Each("OnApplicationQuit"); }
+		internal static void Quit() { Each("OnApplicationQuit"); }
 
 		// Instantiate: copies the object with its children and components, every field of each component,
 		// and points references inside the copy at the copied objects
