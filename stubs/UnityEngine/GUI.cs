@@ -534,7 +534,10 @@ namespace UnityEngine
 		{
 			Rect r = Next(Option(options, true, -1) >= 0 ? 0 : Stretch(), 20, options);
 			GUIControl c = GUI.Add("Slider", GUI.Text("", null, GUI.skin.GetStyle("horizontalslider")), r, GUI.NextId());
-			return GUI.Slide(c, GUI.ToScreen(r), value, leftValue, rightValue);
+			value = GUI.Slide(c, GUI.ToScreen(r), value, leftValue, rightValue);
+			// listed with where it stands
+			c.text += " " + value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+			return value;
 		}
 	}
 }
