@@ -134,10 +134,10 @@ public class MiniMap : AbstractMenuFading {
 									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 9, 6, 6 ), reliefTexture);
 								}
 								if(templePart.hasPillarNE) {
-									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 48, 6, 6 ), reliefTexture);
+									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 9, 6, 6 ), reliefTexture);
 								}
 								if(templePart.hasPillarSW) {
-									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 9, 6, 6 ), reliefTexture);
+									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 48, 6, 6 ), reliefTexture);
 								}
 								if(templePart.hasPillarSE) {
 									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 48, 6, 6 ), reliefTexture);
