@@ -33,7 +33,7 @@ public class SortTest : MonoBehaviour {
 		if(!sorted)
 		{
 			Debug.Log ("Not Sorted");
-			sortEndTime = System.DateTime.Now.Millisecond / 1000f;
+			sortEndTime = Time.realtimeSinceStartup;
 			sorted = true;
 		}
 		
@@ -57,7 +57,7 @@ public class SortTest : MonoBehaviour {
 			if(numberArray != null && numberArray.Length > 0)
 			{
 				numberString = "Sorting by " + sortType.ToString();
-				sortStartTime = System.DateTime.Now.Millisecond / 1000f;
+				sortStartTime = Time.realtimeSinceStartup;
 				
 				switch(sortType)
 				{

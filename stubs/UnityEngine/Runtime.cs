@@ -9,6 +9,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return 1f / 30f; } }
+		// the real clock, from the time the engine was first asked
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}
 
 	public static class Screen

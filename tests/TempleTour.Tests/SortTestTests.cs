@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +27,8 @@ public class SortTestTests
 		Assert.Equal(expected, Numbers());
 		string screen = p.Screen();
 		Assert.Contains("Sorted by " + sort + " Sort", screen);
-		Assert.Contains("Time to sort: ", screen);
+		float time = float.Parse(Regex.Match(screen, "Time to sort: (\\S+)\"").Groups[1].Value, CultureInfo.InvariantCulture);
+		Assert.InRange(time, 0f, 5f);
 	}
 
 	[Fact]
