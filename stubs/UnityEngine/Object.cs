@@ -245,8 +245,10 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 point) { rotation = Quaternion.LookRotation(point - position); }
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
+		public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position = position + (relativeTo == Space.World ? translation : rotation * translation); }
 		// the old Unity 3 form: turns the object about an axis through itself, the angle in radians
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.Mul(Quaternion.AngleAxis(angle * 180f / Mathf.PI, axis), rotation); }
 	}
+
+	public enum Space { World, Self }
 }

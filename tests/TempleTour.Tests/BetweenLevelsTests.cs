@@ -249,7 +249,8 @@ public class BetweenLevelsTests
 		save.numPotions = 9;
 		save.numFlashBatteries = 9;
 		save.numGrapplingHooks = 9;
-		using (Play p = Start(save, 2))
+		// on this level (seed 10) he comes into the pillar's room from the north: the skull must fly to him from any side
+		using (Play p = Start(save, 10))
 		{
 			Begin(p);
 			Assert.Empty(Walker.Places(p, "Key(Clone)"));

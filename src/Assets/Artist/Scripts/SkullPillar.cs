@@ -57,7 +57,7 @@ public class SkullPillar : MonoBehaviour
 				else
 				{
 					skullObject.transform.LookAt(TouristController.Instance().transform);
-					skullObject.transform.Translate(playerVector.normalized * collectingSpeed * Time.deltaTime);
+					skullObject.transform.Translate(playerVector.normalized * collectingSpeed * Time.deltaTime, Space.World);
 				}
 			}
 		}
