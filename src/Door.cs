@@ -75,7 +75,9 @@ public class Door : MonoBehaviour
         // if in movement mode, either move door or stop moving it
         if (moving)
         {
-            if (Vector3.SqrMagnitude(transform.position - targetPosition) > 0.01)
+            // stop at the target once this frame's step would reach or pass it
+            float step = speed * Time.deltaTime;
+            if (Vector3.SqrMagnitude(transform.position - targetPosition) > 0.01 && Vector3.SqrMagnitude(transform.position - targetPosition) > step * step)
             {
                 transform.position += direction * speed * Time.deltaTime;
             }
