@@ -13,6 +13,12 @@ public class GameController : MonoBehaviour
 
     public void Awake()
     {
+        itemsFoundThisRound = new List<ItemType>();
+        currentPlayer = PlayerPreferences.LoadPlayerData(0);
+        // a controller made at runtime by Instance() has no textures to tile
+        if (!backgroundTexture || !borderTexture)
+            return;
+
         backgroundTiledTexture = new Texture2D(1200, 1200, TextureFormat.ARGB32, false);
         for (int x = 0; x < backgroundTiledTexture.width; x += backgroundTexture.width)
         {
@@ -73,8 +79,6 @@ public class GameController : MonoBehaviour
     private void Start()
     {
         DontDestroyOnLoad(this.gameObject);
-        itemsFoundThisRound = new List<ItemType>();
-        currentPlayer = PlayerPreferences.LoadPlayerData(0);
     }
 
     /// <summary>
