@@ -18,7 +18,7 @@ public class PointCounterOld : MonoBehaviour {
 	public static void AddPoints(int pointsCount){
 		points += pointsCount;
 	
-		Instance().textMesh.text = points.ToString();
+		Instance().GetComponent<TextMesh>().text = points.ToString();
 	}
 	
 	public static int Points{
