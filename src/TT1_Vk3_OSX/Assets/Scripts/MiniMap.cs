@@ -116,6 +116,7 @@ public class MiniMap : AbstractMenuFading {
 		}		
 		UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((ScaledScreenWidth - (nativeVerticalResolution - 40)) / 2, 70, nativeVerticalResolution - 40, nativeVerticalResolution - 160));
 			if(mapData == null) {
+				UnityEngine.GUI.EndGroup();
 				return;
 			}
 				if(TouristController.Instance().HasMiniMap) {
@@ -131,16 +132,16 @@ public class MiniMap : AbstractMenuFading {
 								}
 					
 								if(templePart.hasPillarNW) {
-									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 9, 6, 6 ), reliefTexture);
+									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 9, 6, 6 ), pillarTexture);
 								}
 								if(templePart.hasPillarNE) {
-									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 9, 6, 6 ), reliefTexture);
+									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 9, 6, 6 ), pillarTexture);
 								}
 								if(templePart.hasPillarSW) {
-									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 48, 6, 6 ), reliefTexture);
+									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 9, posY  + 48, 6, 6 ), pillarTexture);
 								}
 								if(templePart.hasPillarSE) {
-									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 48, 6, 6 ), reliefTexture);
+									UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(posX + 48, posY  + 48, 6, 6 ), pillarTexture);
 								}
 			
 								if(templePart.LevelPartData.hasKey) {
