@@ -72,6 +72,10 @@ public class GameSceneTests
 			foreach (string icon in new string[] { "hook", "flash", "map", "compass", "gem", "potion" })
 				Assert.Matches("Texture \"" + icon + "Icon\" \\(135\\d, ", inventory);
 			Assert.Equal(6, Count(inventory, "Box \"PointsBox\" (131"));
+			// an item hovered explains itself; its help goes with the inventory, which M closes for the mini-map
+			Assert.Contains("Label \"Saves you from a pit trap.\"", p.Do("mouse 1450 1130", "screen"));
+			Assert.DoesNotContain("pit trap", p.Do("key M", "wait 1", "screen"));
+			p.Do("click X", "wait 1", "click 1516 460", "wait 2");
 
 			// three compasses of the standard equipment: one turns the compass on; its needle points to the key (-10, 30 away)
 			Assert.Contains("Label \"(3)\"", hud);

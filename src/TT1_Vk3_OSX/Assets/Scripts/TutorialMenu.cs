@@ -85,8 +85,8 @@ public class TutorialMenu : AbstractMenuBase {
 			}
 		}
 		
+		currentInventoryIndex = -1;	
 		if(GameGUIController.Instance().ShowingInventory) {
-			currentInventoryIndex = -1;	
 			for(int i = 0; i < inventoryTutorialEntries.Length; i++) {
 				if(inventoryTutorialEntries[i].mouseOverArea.Contains( holdPosition)) {
 					currentInventoryIndex = i;
@@ -112,7 +112,7 @@ public class TutorialMenu : AbstractMenuBase {
 			
 			// Draw tutorial text...
 			float height = tutorialEntries[currentTutorialIndex].tutorialText.Length * 50 + 20 + 100;
-			UnityEngine.GUI.Box( new UnityEngine.Rect((ScaledScreenWidth - 1100) / 2, nativeVerticalResolution - height, 1000, height), string.Empty);
+			UnityEngine.GUI.Box( new UnityEngine.Rect((ScaledScreenWidth - 1000) / 2, nativeVerticalResolution - height, 1000, height), string.Empty);
 			UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((ScaledScreenWidth - 1000) / 2, nativeVerticalResolution - height, 1000, height));
 			UnityEngine.GUI.Label(new UnityEngine.Rect(0, 0, 500, 100), tutorialEntries[currentTutorialIndex].headline, "HeadlineLabel");
 			for(int i = 0; i < tutorialEntries[currentTutorialIndex].tutorialText.Length; i++) {
@@ -124,7 +124,7 @@ public class TutorialMenu : AbstractMenuBase {
 			
 			// Draw tutorial text...
 			float height = inventoryTutorialEntries[currentInventoryIndex].tutorialText.Length * 50 + 20 + 100;
-			UnityEngine.GUI.Box( new UnityEngine.Rect((ScaledScreenWidth - 1100) / 2, nativeVerticalResolution - height, 1000, height), string.Empty);
+			UnityEngine.GUI.Box( new UnityEngine.Rect((ScaledScreenWidth - 1000) / 2, nativeVerticalResolution - height, 1000, height), string.Empty);
 			UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((ScaledScreenWidth - 1000) / 2, nativeVerticalResolution - height, 1000, height));
 			UnityEngine.GUI.Label(new UnityEngine.Rect(0, 0, 750, 100), inventoryTutorialEntries[currentInventoryIndex].headline, "HeadlineLabel");
 			for(int i = 0; i < inventoryTutorialEntries[currentInventoryIndex].tutorialText.Length; i++) {
