@@ -103,6 +103,7 @@ public class PhotoMenu : AbstractMenuFading {
 					if(miniPhotographTriplets[0].IsTripletFull())
 						showComboTimeLeft = 7;
 					
+					Destroy(currentPhotograph.photoTexture);
 					currentPhotograph = new Photograph();
 					
 					if(photographsToPresent.Count == 0 && !currentPhotograph.photoTexture && !nextPhotograph.photoTexture)
@@ -115,8 +116,10 @@ public class PhotoMenu : AbstractMenuFading {
 			showComboTimeLeft -= Time.deltaTime;
 			if(showComboTimeLeft <= 0) {
 				GameController.Instance().AddPoints(miniPhotographTriplets[0].result.points);
+				foreach(Photograph photograph in miniPhotographTriplets[0].photographs)
+					Destroy(photograph.photoTexture);
 				miniPhotographTriplets.RemoveAt(0);
-				if(miniPhotographTriplets.Count > 1 && miniPhotographTriplets[0].IsTripletFull())
+				if(miniPhotographTriplets.Count > 0 && miniPhotographTriplets[0].IsTripletFull())
 					showComboTimeLeft = 7;
 			}
 		}

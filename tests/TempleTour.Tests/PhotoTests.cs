@@ -139,4 +139,23 @@ public class PhotoTests
 			Assert.Equal(0, Player.numFlashBatteries);
 		}
 	}
+
+	[Fact]
+	public void SixPhotosInARowMakeTwoCombosAndBothAreScored()
+	{
+		using (Play p = NewGame(9))
+		{
+			int score = Player.score;
+			PhotoTriplet three = new PhotoTriplet();
+			for (int i = 0; i < 6; i++)
+			{
+				Photograph photo = new Photograph { photoSubtitle = "A statue", type = PhotoType.Artefact, photoTexture = new Texture2D(64, 64, TextureFormat.RGB24, false) };
+				if (i < 3) three.AddPhoto(photo);
+				GameGUIController.Instance().SetCurrenPhotograph(photo);
+			}
+			// a key held skips each presentation, so the second triplet is full before the first combo is scored
+			p.Do("keydown A", "wait 4", "keyup A", "wait 16");
+			Assert.Equal(score + 2 * three.result.points, Player.score);
+		}
+	}
 }
