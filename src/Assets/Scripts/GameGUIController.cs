@@ -148,6 +148,7 @@ public class GameGUIController : MonoBehaviour {
                 }
                 else {
                     TouristController.Instance().StartPhotoGraphing(false);
+                    flashButtonDown = false;
                 }
             }
         }
