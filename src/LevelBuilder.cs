@@ -603,6 +603,8 @@ public class LevelBuilder : MonoBehaviour
                 return null;
             }
         }
+        if (previous == null)
+            return null;
         
 
 
