@@ -600,6 +600,10 @@ public class PointCounter  : AbstractMenuBase
                     adder = 10;
                 }
                 currentCounterState += collectedItemTexturePositions[removeItem].number * adder;
+                if(currentCounterState > targetNumber)
+                {
+                    currentCounterState = targetNumber;
+                }
                 // split the currentCounterState into individual digits
                 string currentString;
                 int numberLength;
