@@ -556,6 +556,10 @@ public class TouristController : MonoBehaviour
             if (Physics.Raycast((Camera.main.ScreenPointToRay(Input.mousePosition)), out cameraHit, 30f, artefactLayerMask))
             {
                 Artefact hitArt = cameraHit.transform.GetComponent<Artefact>();
+                if (tempArtefact && tempArtefact != hitArt)
+                {
+                    tempArtefact.SetNormalShader();
+                }
                 if (hitArt  && !hitArt.Photographed)
                 {
                     hitArt.SetMouseOverShader();
@@ -1429,7 +1433,9 @@ public class TouristController : MonoBehaviour
 
         tempTexture.Apply();
 
-        RenderTexture.ReleaseTemporary(RenderTexture.active);
+        photoCamera.targetTexture = null;
+        RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary(tempRenderTexture);
 
         GameGUIController.Instance().SetCurrenPhotograph(new Photograph() { photoSubtitle = Util.GetSkeletonPhotoSubtitle(), type = PhotoType.Skeleton, photoTexture = tempTexture });
     }
@@ -1490,7 +1496,9 @@ public class TouristController : MonoBehaviour
                 break;
         }
 
-        RenderTexture.ReleaseTemporary(RenderTexture.active);
+        photoCamera.targetTexture = null;
+        RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary(tempRenderTexture);
 
         GameGUIController.Instance().SetCurrenPhotograph(new Photograph() { photoSubtitle = artefactType, type = photoType, photoTexture = tempTexture });
     }
