@@ -112,6 +112,7 @@ public class PlayerPreferences {
 	public static void DeletePlayerData(int playerIndex)
 	{
 		PlayerPrefs.DeleteKey(player + playerIndex);
+		PlayerPrefs.DeleteKey(player + playerIndex + _highScore);
 	}
 
 	public static float GetSoundVolume()
