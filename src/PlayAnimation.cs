@@ -15,7 +15,7 @@ public class PlayAnimation : MonoBehaviour {
 	void Update () {
 		if(animation.isPlaying)
 		{
-			Debug.Log ("Playing Animation " + animation.clip.name);
+			Debug.Log ("Playing Animation " + animationName);
 		}
 	}
 }
