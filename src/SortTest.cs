@@ -33,7 +33,6 @@ public class SortTest : MonoBehaviour {
 		if(!sorted)
 		{
 			Debug.Log ("Not Sorted");
-			sortEndTime = Time.realtimeSinceStartup;
 			sorted = true;
 		}
 		
@@ -68,6 +67,7 @@ public class SortTest : MonoBehaviour {
 					QuickSort();
 					break;
 				}
+				sortEndTime = Time.realtimeSinceStartup;
 			}
 		}
 	}
