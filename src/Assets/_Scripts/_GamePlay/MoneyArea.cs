@@ -60,7 +60,7 @@ public class MoneyArea : MonoBehaviour
             case 3: maximumMoneyToDrop = 10; break;
         }
 
-        moneyToDrop = Random.Range(0, maximumMoneyToDrop);
+        moneyToDrop = Random.Range(0, maximumMoneyToDrop + 1);
     }
 
     // ==============================================================
