@@ -932,7 +932,7 @@ public class TemplePartCreator : MonoBehaviour {
 						if(!hasPillarSW) {
 							positions.Add(PillarPositionSW.position - Vector3.up * 0.5f);
 						} 
-						if(!centerPositionOccupied  && (LevelBuilder.Instance().CurrentSkeletons == 0)) { // no skeletons in the center
+						if(!centerPositionOccupied  && !hasSkeletons) { // no skeletons in the center
 							positions.Add(transform.position);
 						}
 						int vasesToSet = UnityEngine.Random.Range(3, 28);
@@ -995,7 +995,7 @@ public class TemplePartCreator : MonoBehaviour {
 					if(!neighbourTrap) {
 						// make dirt
 						if(LevelBuilder.Instance().TextureTier < 4 && UnityEngine.Random.Range(0f, 1f) <= 0.3f) {
-							for(int i = 0; i < UnityEngine.Random.Range(1, 5); i++) {
+							for(int i = 0, mounds = UnityEngine.Random.Range(1, 5); i < mounds; i++) {
 								GameObject dirtMound = Instantiate(DirtMoundPrefab, transform.position + new Vector3(UnityEngine.Random.Range(-4.5f, 4.5f), 0f, UnityEngine.Random.Range(-4.5f, 4.5f)), Quaternion.identity) as GameObject;
 								dirtMound.transform.localScale *= UnityEngine.Random.Range(0.9f, 1.5f);
 								dirtMound.transform.parent = transform;
@@ -1034,7 +1034,7 @@ public class TemplePartCreator : MonoBehaviour {
 				bushCount = 0;
 			}
 			{
-				for(int i = 0; i < UnityEngine.Random.Range(bushCount/2, bushCount); i++) {
+				for(int i = 0, bushes = UnityEngine.Random.Range(bushCount/2, bushCount); i < bushes; i++) {
 					{
 						{
 							float randomX = 0f;
@@ -1294,7 +1294,7 @@ public class TemplePartCreator : MonoBehaviour {
 			if(!hasPillarSW) {
 				positions.Add(PillarPositionSW.position - Vector3.up * 0.5f);
 			} 
-			if(!centerPositionOccupied  && (LevelBuilder.Instance().CurrentSkeletons == 0)) { // no skeletons in the center
+			if(!centerPositionOccupied  && !hasSkeletons) { // no skeletons in the center
 				positions.Add(transform.position);
 			}
 			int vasesToSet = UnityEngine.Random.Range(3, 28);
@@ -1357,7 +1357,7 @@ public class TemplePartCreator : MonoBehaviour {
 		if(trapType == TrapType.Monster && !neighbourTrap) {
 			// make dirt
 			if(LevelBuilder.Instance().TextureTier < 4 && UnityEngine.Random.Range(0f, 1f) <= 0.3f) {
-				for(int i = 0; i < UnityEngine.Random.Range(1, 5); i++) {
+				for(int i = 0, mounds = UnityEngine.Random.Range(1, 5); i < mounds; i++) {
 					GameObject dirtMound = Instantiate(DirtMoundPrefab, transform.position + new Vector3(UnityEngine.Random.Range(-4.5f, 4.5f), 0f, UnityEngine.Random.Range(-4.5f, 4.5f)), Quaternion.identity) as GameObject;
 					dirtMound.transform.localScale *= UnityEngine.Random.Range(0.9f, 1.5f);
 					dirtMound.transform.parent = transform;
