@@ -140,7 +140,8 @@ public class BetweenLevelsTests
 	[Fact]
 	public void ReachingTheExitWithTheKeyPausesSavesAndShowsWhatTheLevelBrought()
 	{
-		using (Play p = Explore(new Play(Builds.TempleTour(), 3)))
+		// on this level (seed 5) the chest holds an item (a map), for the menu's "Found Items"
+		using (Play p = Explore(new Play(Builds.TempleTour(), 5)))
 		{
 			Begin(p);
 			Vector3 chest = Walker.Place(p, "Chest(Clone)"), key = Walker.Place(p, "Key(Clone)"), exit = Walker.Place(p, "Exit", true);
@@ -197,12 +198,12 @@ public class BetweenLevelsTests
 	[Fact]
 	public void SaveAndQuitAsksThenKeepsTheLevelAndTheFinishedLevelsPointsForTheNextStart()
 	{
-		using (Play p = Start(NewSave(5, 0, 700)))
+		using (Play p = Start(NewSave(5, 0, 700), 8))
 		{
 			Assert.Contains("Label \"Welcome to the Temple\"", p.Screen());
 			Begin(p);
 			Assert.Equal(6, LevelBuilder.Instance().CurrentLevel);
-			// into the next room (the first built after the entry)
+			// into the next room (the first built after the entry: on this level (seed 8) no skeleton or trap is in it)
 			Walker.To(p, Walker.Places(p, "LevelPart")[1]);
 			Assert.True(Player.score > 700);
 

@@ -6,13 +6,13 @@ using Xunit;
 
 // Issue 4's dangers (pit traps, the snake monster, arrow traps, skeletons) and the Game Over screen.
 // Pits and snakes come from level 2 on, so those tests start a game saved at level 2: with seed 202 the way
-// to its pit room (230, 260) goes west and north five rooms; with seed 551 the way to its snake room (250, 260)
-// goes east and north five rooms. Seeds 2 and 1 build level 1 with an arrow trap in the room south of the entry
-// and a skeleton in the room north of it.
+// to its pit room (230, 260) goes west and north five rooms; with seed 229 the way to its snake room (240, 290)
+// goes west one room, north five and east one. Seeds 560 and 1 build level 1 with an arrow trap in the room
+// south of the entry and a skeleton in the room north of it.
 public class DangerTests
 {
 	static readonly string[] ToThePit = { "240 246", "240 250", "234 250", "230 251", "224 250", "220 250", "220 256", "220 260", "226 260", "226 260" };
-	static readonly string[] ToTheSnake = { "246 240", "250 240", "256 240", "260 240", "260 246", "260 250", "260 256", "260 260", "254 260", "254 260" };
+	static readonly string[] ToTheSnake = { "234 240", "230 240", "230 246", "230 250", "230 256", "230 260", "230 266", "230 270", "230 276", "230 280", "230 286", "230 290", "236 290", "236 290" };
 
 	// the start on a saved game at level (index) 'level' with the saved values given ("numPotions\t0"), tutorials off
 	static Play Start(int seed, int level, params string[] saved)
@@ -61,13 +61,13 @@ public class DangerTests
 			Assert.Contains("Button \"Save & Quit\"", p.Screen());
 		}
 
-		using (Play p = Start(551, 1))
+		using (Play p = Start(229, 1))
 		{
-			// it comes down on him: a battery goes for the flash, and 100 points
+			// it comes down on him: a battery goes for the flash, and 100 points besides the eight rooms' 10 each
 			Walk(p, ToTheSnake);
 			Assert.True(Tourist.IsTrapped());
 			Assert.Equal(1, Player.numFlashBatteries);
-			Assert.Equal(60 + 100, Player.score);
+			Assert.Equal(80 + 100, Player.score);
 			Assert.Contains("SnakeGraphics", p.Do("objects SnakeGraphics"));
 
 			// he photographs it as it comes down: a monster's photo and subtitle, then he may go on
@@ -93,7 +93,7 @@ public class DangerTests
 			Assert.Contains("Button \"Explore\"", p.Screen());
 		}
 
-		using (Play p = Start(551, 1, "numFlashBatteries\t0", "numPotions\t0"))
+		using (Play p = Start(229, 1, "numFlashBatteries\t0", "numPotions\t0"))
 		{
 			Walk(p, ToTheSnake);
 			// it eats him: he ends up in its jaw, and then it is Game Over
@@ -101,7 +101,7 @@ public class DangerTests
 			Assert.Equal("LowerJaw", Tourist.transform.parent.name);
 			Assert.DoesNotContain("Game Over", p.Screen());
 			Assert.Contains("Label \"Game Over\"", p.Do("wait 3", "screen"));
-			Assert.Equal(60, Player.score);
+			Assert.Equal(80, Player.score);
 
 			// Try Again: the score goes, the levels start over from the shop
 			string shop = p.Do("click Try Again", "wait 1", "screen");
@@ -115,7 +115,7 @@ public class DangerTests
 	[Fact]
 	public void ArrowsFlyOnlyWhileHeIsInTheirRoomAndOneOnTheirLineKillsHim()
 	{
-		using (Play p = Start(2, 0))
+		using (Play p = Start(560, 0))
 		{
 			Assert.Contains("ArrowStart [Untagged] (244.5, 1, 230)", p.Do("objects Arrow"));
 			Assert.Contains("0 objects", p.Do("wait 2", "objects Arrow("));

@@ -3,13 +3,14 @@ using UnityEngine;
 using Xunit;
 
 // Issue 3's jobs in "GameMainScene": a new game, and the HUD with its menus and tutorials.
-// Seed 1 builds level 1 with the entry room at (240, 240), its door to the south and a skeleton in the room beyond.
+// Seed 1 builds level 1 with the entry room at (240, 240), its door to the south and a skeleton in the room beyond;
+// seed 15 builds the same, without the floor vines of seed 1's room beyond (their pop-up would come first).
 public class GameSceneTests
 {
 	// from the start, past the logo and the main menu, to the game scene
-	static Play ToGame()
+	static Play ToGame(int seed = 1)
 	{
-		Play p = new Play(Builds.TempleTour());
+		Play p = new Play(Builds.TempleTour(), seed);
 		p.Do("wait 10", "click OK", "click Explore", "wait 7");
 		Assert.Equal(3, Engine.loadedLevel);
 		return p;
@@ -23,7 +24,7 @@ public class GameSceneTests
 	[Fact]
 	public void ANewGameTellsTheStoryThenStartBuildsLevelOne()
 	{
-		using (Play p = ToGame())
+		using (Play p = ToGame(15))
 		{
 			string story = p.Screen();
 			Assert.Contains("Label \"Welcome to the Temple\"", story);

@@ -3,9 +3,10 @@ using UnityEngine;
 using Xunit;
 
 // Issue 4's photographing: artefacts, the flash and its cooldown, the photo menu and its combos.
-// Seed 9 builds level 1 with a statue at (244, 230) in the room south of the entry (240, 240) and,
-// one door further south, skeletons at (241.5, 221.5) and (238.5, 218.5). Subtitles are checked by their
-// form, since the words already used are remembered for the whole program run.
+// Seed 2760 builds level 1 with a statue at (250, 244) in the room east of the entry (240, 240) and,
+// one door further south, skeletons at (251.5, 231.5) and (248.5, 228.5). Seed 9 builds it with a skeleton
+// at (241.5, 221.5), two doors south of the entry. Subtitles are checked by their form, since the words
+// already used are remembered for the whole program run.
 public class PhotoTests
 {
 	// a new game from the start, with the tutorial pop-ups switched off
@@ -33,13 +34,13 @@ public class PhotoTests
 	[Fact]
 	public void ClickingAnArtefactPhotographsItAndTheFlashStunsThenKillsSkeletonsForACombo()
 	{
-		using (Play p = NewGame(9))
+		using (Play p = NewGame(2760))
 		{
-			p.Do("walk 240 236", "wait 1", "walk 240 236", "wait 1");
+			p.Do("walk 246 240", "wait 1", "walk 246 240", "wait 1");
 			int score = Player.score;
 
 			// a click on the statue: he turns to it and photographs it; its 10 points, the photo and its subtitle
-			p.Do("walk 244 230", "wait 0.5");
+			p.Do("walk 250 244", "wait 0.5");
 			Assert.Equal(score + 10, Player.score);
 			Assert.True(TouristController.Instance().transform.forward.x > 0.3f);
 			string photo = p.Screen();
@@ -54,12 +55,12 @@ public class PhotoTests
 			Assert.False(GameController.Instance().Paused);
 
 			// at the door of the skeletons' room a tap on Space stuns the one in sight and photographs it; no battery is used
-			p.Do("walk 240 226", "wait 0.5", "key Space", "wait 0.5");
+			p.Do("walk 250 236", "wait 0.5", "key Space", "wait 0.5");
 			Assert.Matches(Skeleton, Subtitle(p.Screen()));
 			Assert.Equal(2, Player.numFlashBatteries);
 
 			// a step into their room and Space held: the charged flash kills both (+50 each) with one battery; the second one's photo
-			p.Do("wait 6", "walk 239 223", "wait 0.3");
+			p.Do("wait 6", "walk 249 233", "wait 0.3");
 			score = Player.score;
 			string log = p.Do("keydown Space", "wait 2", "keyup Space");
 			Assert.Contains("Photo is Deadly!", log);
@@ -81,9 +82,9 @@ public class PhotoTests
 	[Fact]
 	public void APhotographedArtefactGivesNothingMoreAndTheFlashWaitsForItsCooldown()
 	{
-		using (Play p = NewGame(9))
+		using (Play p = NewGame(2760))
 		{
-			p.Do("walk 240 236", "wait 1", "walk 240 236", "wait 1", "walk 244 230", "wait 4");
+			p.Do("walk 246 240", "wait 1", "walk 246 240", "wait 1", "walk 250 244", "wait 4");
 			int score = Player.score;
 			TouristController tourist = TouristController.Instance();
 
@@ -94,7 +95,7 @@ public class PhotoTests
 			Assert.Contains("RepeatButton \"FlashButton\" (1452, 814, 128, 128)", p.Do("wait 2", "screen"));
 
 			// the statue again: he takes the photo, but it is not presented and gives no points
-			p.Do("walk 244 230", "wait 0.2");
+			p.Do("walk 250 244", "wait 0.2");
 			Assert.True(tourist.IsPhotographing());
 			string screen = p.Do("wait 1", "screen");
 			Assert.Equal(score, Player.score);

@@ -5,9 +5,13 @@ using UnityEngine;
 using Xunit;
 
 // Issue 4's jobs, part 1: walking through the level's rooms, collecting, and what a pause holds still.
-// Seed 39 builds level 1 without a skeleton: the entry room at (240, 240) leads south to (240, 230), then west
-// (+x) to (250, 230) with floor vines, north to (250, 240), to the key's room (260, 240), on to the chest at
-// (280, 246) and through the arrow trap's room (280, 270) to the exit room (280, 280).
+// Seed 39 builds level 1 with the entry room at (240, 240), south of it (240, 230), then west (+x) (250, 230);
+// seed 371 builds the same three rooms, with floor vines at (254, 230).
+// Seed 353 builds level 1 without a skeleton: the entry room at (240, 240) leads east (-x) to (230, 240), north to
+// (230, 260), to the key's room (220, 260), north to (220, 290), east to (210, 290), south to (210, 280) and east to
+// the exit room (200, 280).
+// Seed 708: the entry room at (240, 240) leads east (-x) to (230, 240) and (220, 240), south to (220, 230), to the
+// key's room (210, 230), north to (210, 250) and west (+x) to the chest at (220, 254) in (220, 250).
 public class PlayLevelTests
 {
 	// a new game from the start (or from a saved game), START (or the shop's Next Level), then OK on the first pop-up
@@ -169,68 +173,68 @@ public class PlayLevelTests
 	[Fact]
 	public void TheExitStaysLockedUntilHeHasPickedUpTheKey()
 	{
-		using (Play p = Begin(39))
+		using (Play p = Begin(353))
 		{
-			// round the key in the middle of its room (260, 240), on to the exit room and up to the exit's door
-			Through(p, 240, 240, 240, 230, 250, 230, 250, 240, 260, 240, 260, 250, 270, 250, 280, 250, 280, 260, 280, 270, 280, 280);
-			Assert.Contains("Label \"Locked Exit\"", Go(p, 280, 282));
+			// round the key in the middle of its room (220, 260), on to the exit room and up to the exit's door
+			Through(p, 240, 240, 230, 240, 230, 250, 230, 260, 220, 260, 220, 270, 220, 280, 220, 290, 210, 290, 210, 280, 200, 280);
+			Assert.Contains("Label \"Locked Exit\"", Go(p, 198, 280));
 			Assert.False(TouristController.Instance().HasKey);
-			Assert.Contains("ExitDoor [Door] (280, 1.5, 283.5)", p.Do("wait 1", "objects ExitDoor"));
+			Assert.Contains("ExitDoor [Door] (196.5, 1.5, 280)", p.Do("wait 1", "objects ExitDoor"));
 
 			// back to the key: its pop-up, and the HUD shows it
-			Through(p, 280, 280, 280, 270, 280, 260, 280, 250, 270, 250, 260, 250, 260, 240);
-			Assert.Contains("Label \"Key\"", Go(p, 260, 240));
+			Through(p, 200, 280, 210, 280, 210, 290, 220, 290, 220, 280, 220, 270, 220, 260);
+			Assert.Contains("Label \"Key\"", Go(p, 220, 260));
 			Assert.True(TouristController.Instance().HasKey);
 			Assert.Contains("Texture \"keySymbol\"", p.Screen());
 			Assert.DoesNotContain("Key(Clone)", p.Do("objects Key"));
 
 			// with the key the exit's door unlocks and sinks as he reaches it
-			Through(p, 260, 240, 260, 250, 270, 250, 280, 250, 280, 260, 280, 270, 280, 280);
-			Assert.Equal("", Go(p, 280, 282));
-			Assert.Contains("ExitDoor [Door] (280, -1.5, 283.5)", p.Do("objects ExitDoor"));
+			Through(p, 220, 260, 220, 270, 220, 280, 220, 290, 210, 290, 210, 280, 200, 280);
+			Assert.Equal("", Go(p, 198, 280));
+			Assert.Contains("ExitDoor [Door] (196.5, -1.5, 280)", p.Do("objects ExitDoor"));
 		}
 	}
 
 	[Fact]
 	public void CoinsAndAChestAddGoldAndARoomsCoinsDropOnce()
 	{
-		using (Play p = Begin(39))
+		using (Play p = Begin(708))
 		{
-			// the entry room drops no coins; the next room's middle drops four, one by one from above
+			// the entry room drops no coins; the next room's middle drops three, one by one from above
 			Go(p, 241, 238);
 			p.Do("wait 2");
 			Assert.Empty(Coins(p));
-			Go(p, 240, 236);
-			Go(p, 240, 230);
+			Go(p, 236, 240);
+			Go(p, 230, 240);
 			p.Do("wait 3");
-			Assert.Equal(4, Coins(p).Length + Player.gold);
+			Assert.Equal(3, Coins(p).Length + Player.gold);
 
 			// each coin picked up is a gold piece; the first brings the gold pop-up
 			Vector3[] coins = Coins(p);
 			Assert.Contains("Label \"Gold\"", Go(p, coins[0].x, coins[0].z));
 			Go(p, coins[1].x, coins[1].z);
-			Assert.InRange(Player.gold, 2, 4);
-			Assert.Equal(4 - Player.gold, Coins(p).Length);
+			Assert.InRange(Player.gold, 2, 3);
+			Assert.Equal(3 - Player.gold, Coins(p).Length);
 			// out of the coins' area and back: no more coins
 			int left = Coins(p).Length, gold = Player.gold;
-			Go(p, 244, 234);
-			Go(p, 240, 230);
+			Go(p, 234, 244);
+			Go(p, 230, 240);
 			p.Do("wait 3");
 			Assert.Equal(left - (Player.gold - gold), Coins(p).Length);
 
 			// the chest beyond the key's room: its room's neighbour tells of it; it opens once, here with 30 to 70 gold
-			string popups = Through(p, 240, 230, 250, 230, 250, 240, 260, 240, 260, 250, 270, 250, 280, 250);
+			string popups = Through(p, 230, 240, 220, 240, 220, 230, 210, 230, 210, 240, 210, 250, 220, 250);
 			Assert.Contains("Label \"Treasure\"", popups);
 			TreasureChest chest = (TreasureChest)UnityEngine.Object.FindObjectOfType(typeof(TreasureChest));
 			Assert.False(chest.Triggered);
 			int before = Player.gold;
-			Go(p, 280, 246.9f);
+			Go(p, 220, 253.1f);
 			Assert.True(chest.Triggered);
 			Assert.InRange(Player.gold - before, 30, 73);
 			// (a coin or two of the room's may lie on the way)
 			int after = Player.gold;
-			Go(p, 280, 249);
-			Go(p, 280, 246.9f);
+			Go(p, 220, 251);
+			Go(p, 220, 253.1f);
 			Assert.InRange(Player.gold - after, 0, 4);
 			// the HUD's gold counter counts up to it: as many digit pieces as the number has digits, and the word
 			Assert.Equal(after.ToString().Length + 1, Count(p.Do("wait 3", "screen"), "Texture \"goldCounterNumbers"));
@@ -240,24 +244,24 @@ public class PlayLevelTests
 	[Fact]
 	public void AChestGivesAnItemWithItsPopUpOrGoldInsteadOfAGoldenItemAlreadyOwned()
 	{
-		// seed 76: the chest in (270, 260), reached round the key's room (260, 260), holds a compass
-		float[] way = { 240, 240, 250, 240, 250, 250, 260, 250, 260, 260, 260, 270, 270, 270, 270, 260 };
-		using (Play p = Begin(76))
+		// seed 172: the chest in (300, 230), reached round the key's room (270, 230), holds a compass
+		float[] way = { 240, 240, 250, 240, 260, 240, 270, 240, 270, 230, 280, 230, 290, 230, 300, 230 };
+		using (Play p = Begin(172))
 		{
 			Through(p, way);
 			Assert.Equal(3, Player.numCompasses);
 			int gold = Player.gold;
-			Assert.Contains("Label \"Compass\"", Go(p, 270, 256.9f));
+			Assert.Contains("Label \"Compass\"", Go(p, 300, 233.1f));
 			Assert.Equal(4, Player.numCompasses);
 			Assert.Equal(gold, Player.gold);
 			Assert.Contains("Label \"(4)\"", p.Do("wait 1", "screen"));
 		}
 		// with the golden compass the same draw gives gold
-		using (Play p = Begin(76, Saved("hasGoldenCompass=1")))
+		using (Play p = Begin(172, Saved("hasGoldenCompass=1")))
 		{
 			Through(p, way);
 			int compasses = Player.numCompasses, gold = Player.gold;
-			Assert.DoesNotContain("Label \"Compass\"", Go(p, 270, 256.9f));
+			Assert.DoesNotContain("Label \"Compass\"", Go(p, 300, 233.1f));
 			Assert.Equal(compasses, Player.numCompasses);
 			Assert.InRange(Player.gold - gold, 30, 73);
 		}
@@ -266,7 +270,7 @@ public class PlayLevelTests
 	[Fact]
 	public void FloorVinesGiveCoinsOnlyWhileHeMovesInThem()
 	{
-		using (Play p = Begin(39, null, false))
+		using (Play p = Begin(371, null, false))
 		{
 			Through(p, 240, 240, 240, 230, 250, 230);
 			Go(p, 251, 229.2f);
@@ -291,15 +295,15 @@ public class PlayLevelTests
 	[Fact]
 	public void WalkingIntoAVaseBreaksItIntoShardsAndACoinOrTwoWithTheGoldUpgrade()
 	{
-		// a saved game at level 10 (index 9), seed 30: a vase stands just inside the door to the room west of the entry
+		// a saved game at level 10 (index 9), seed 13: a vase stands just inside the door to the room south of the entry
 		foreach (int upgrade in new int[] { 0, 3 })
-			using (Play p = Begin(30, Saved("currentLevel=9", "goldUpgradeLevel=" + upgrade), false))
+			using (Play p = Begin(13, Saved("currentLevel=9", "goldUpgradeLevel=" + upgrade), false))
 			{
-				Go(p, 243.8f, 240);
-				Assert.Contains("Vase(Clone) [Trigger] (246, 0, 240)", p.Do("objects Vase"));
-				Assert.Contains("VaseShards(Clone)", p.Do("walk 247.3 240", "frames 5", "objects VaseShards"));
+				Go(p, 240, 236.2f);
+				Assert.Contains("Vase(Clone) [Trigger] (240, 0, 234)", p.Do("objects Vase"));
+				Assert.Contains("VaseShards(Clone)", p.Do("walk 240 232.7", "frames 5", "objects VaseShards"));
 				p.Do("wait 0.5");
-				Assert.DoesNotContain("Vase(Clone) [Trigger] (246, 0, 240)", p.Do("objects Vase"));
+				Assert.DoesNotContain("Vase(Clone) [Trigger] (240, 0, 234)", p.Do("objects Vase"));
 				Assert.Equal(upgrade == 3 ? 2 : 1, Player.gold);
 			}
 	}
@@ -307,8 +311,8 @@ public class PlayLevelTests
 	[Fact]
 	public void TheMagicWellSellsAPotionOnceAndOnlyForEnoughGold()
 	{
-		// a saved game at level 17 (index 16), seed 74: the well stands at the east wall of the room south of the entry
-		using (Play p = Begin(74, Saved("currentLevel=16", "gold=1000")))
+		// a saved game at level 17 (index 16), seed 461: the well stands at the east wall of the room south of the entry
+		using (Play p = Begin(461, Saved("currentLevel=16", "gold=1000")))
 		{
 			Go(p, 240, 236);
 			Assert.Contains("Label \"Magic Well\"", Go(p, 237.2f, 230.5f));
@@ -317,8 +321,8 @@ public class PlayLevelTests
 			Assert.True(GameController.Instance().Paused);
 			int potions = Player.numPotions;
 			Assert.Contains("SpringParticles", p.Do("objects SpringParticles"));
-			p.Do("click Pay 675", "wait 1");
-			Assert.Equal(325, Player.gold);
+			p.Do("click Pay 648", "wait 1");
+			Assert.Equal(352, Player.gold);
 			Assert.Equal(potions + 1, Player.numPotions);
 			Assert.False(GameController.Instance().Paused);
 			Assert.DoesNotContain("SpringParticles", p.Do("objects SpringParticles"));
@@ -327,7 +331,7 @@ public class PlayLevelTests
 			Go(p, 237.2f, 230.5f);
 			Assert.DoesNotContain("Magic Well", p.Screen());
 		}
-		using (Play p = Begin(74, Saved("currentLevel=16")))
+		using (Play p = Begin(461, Saved("currentLevel=16")))
 		{
 			Go(p, 240, 236);
 			Go(p, 237.2f, 230.5f);
@@ -348,8 +352,8 @@ public class PlayLevelTests
 	[Fact]
 	public void WhileAPopUpOrMenuPausesTheGameTheTouristArrowsDoorsAndSkeletonsStandStill()
 	{
-		// seed 2: south of the entry an arrow trap's room (240, 230), south of it two skeletons in (240, 220)
-		using (Play p = Begin(2))
+		// seed 866: south of the entry an arrow trap's room (240, 230), south of it two skeletons in (240, 220)
+		using (Play p = Begin(866))
 		{
 			Go(p, 240, 236);
 			// on his way in, the arrow trap's pop-up stops him short and the trap shoots nothing
