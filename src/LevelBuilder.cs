@@ -727,14 +727,14 @@ public class LevelBuilder : MonoBehaviour
         }
         
         //make the list random in order
-        List<LevelPartType> newPartList2 = new List<LevelPartType>();
+        List<LevelPartType> shuffledPartList = new List<LevelPartType>();
         while (newPartList.Count > 0)
         {
             int randomIndex = UnityEngine.Random.Range(0, newPartList.Count);
-            newPartList2.Add(newPartList[randomIndex]);
+            shuffledPartList.Add(newPartList[randomIndex]);
             newPartList.RemoveAt(randomIndex);
         }
-        newPartList = newPartList2;
+        newPartList = shuffledPartList;
 
 
 

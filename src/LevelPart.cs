@@ -45,15 +45,15 @@ public class LevelPart
 
     public int NumNeighbours()
     {
-        int num = 0;
+        int count = 0;
         foreach(LevelPart p in neighbourLevelParts)
         {
             if(p != null)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     public string ToString()

@@ -25,8 +25,8 @@ public class AutomaticDelete : MonoBehaviour {
 	}
 
 	private void DeleteChildren(Transform parent){
-		foreach(Transform transform in parent){
-			DeleteChildren(transform);
+		foreach(Transform child in parent){
+			DeleteChildren(child);
 		}
 
 		Destroy (parent.gameObject);

@@ -109,14 +109,14 @@ public class MusicController : MonoBehaviour {
 	public void CreatePlaylist(){
 
 		int numberOfClips = musicClips.Count;
-        List<AudioClip> musicAmountPerLevel = musicClips.GetRange(0, numberOfClips);
+        List<AudioClip> remainingClips = musicClips.GetRange(0, numberOfClips);
         currentPlayList = new List<AudioClip>();
 
-        while (musicAmountPerLevel.Count > 0)
+        while (remainingClips.Count > 0)
         {
-            int index = Random.Range(0, musicAmountPerLevel.Count);
-            currentPlayList.Add(musicAmountPerLevel[index]);
-            musicAmountPerLevel.RemoveAt(index);
+            int index = Random.Range(0, remainingClips.Count);
+            currentPlayList.Add(remainingClips[index]);
+            remainingClips.RemoveAt(index);
         }
 
 	}
@@ -159,9 +159,9 @@ public class MusicController : MonoBehaviour {
 		
 	}
 
-	public void SetMasterVolume(float par1)
+	public void SetMasterVolume(float volume)
 	{
-		musicMasterVolume = par1;
+		musicMasterVolume = volume;
 		musicSourceA.volume = musicMasterVolume;
 		musicSourceB.volume = musicMasterVolume;
 	}

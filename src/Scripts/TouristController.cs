@@ -1463,12 +1463,12 @@ public class TouristController : MonoBehaviour
 
         tempTexture.Apply();
 
-        string artefactType = "This looks interesting";
+        string subtitle = "This looks interesting";
 
         switch (photoType)
         {
             case PhotoType.Artefact:
-                artefactType = Util.GetArtefactPhotoSubtitle();
+                subtitle = Util.GetArtefactPhotoSubtitle();
 
                 if (GameController.Instance().compiledForKongregate)
                 {
@@ -1477,7 +1477,7 @@ public class TouristController : MonoBehaviour
 
                 break;
             case PhotoType.Plant:
-                artefactType = Util.GetPlantPhotoSubtitle();
+                subtitle = Util.GetPlantPhotoSubtitle();
 
                 if (GameController.Instance().compiledForKongregate)
                 {
@@ -1486,7 +1486,7 @@ public class TouristController : MonoBehaviour
 
                 break;
             case PhotoType.Monster:
-                artefactType = Util.GetMonsterPhotoSubtitle();
+                subtitle = Util.GetMonsterPhotoSubtitle();
 
                 if (GameController.Instance().compiledForKongregate)
                 {
@@ -1500,7 +1500,7 @@ public class TouristController : MonoBehaviour
         RenderTexture.active = null;
         RenderTexture.ReleaseTemporary(tempRenderTexture);
 
-        GameGUIController.Instance().SetCurrenPhotograph(new Photograph() { photoSubtitle = artefactType, type = photoType, photoTexture = tempTexture });
+        GameGUIController.Instance().SetCurrenPhotograph(new Photograph() { photoSubtitle = subtitle, type = photoType, photoTexture = tempTexture });
     }
 
     public bool PhotoCoolingDown()
@@ -1533,8 +1533,8 @@ public class TouristController : MonoBehaviour
             // nope, create a new one
             if(!instance)
             {
-                GameObject obj = new GameObject("TouristController");
-                instance = obj.AddComponent(typeof(TouristController)) as TouristController;
+                GameObject controllerObject = new GameObject("TouristController");
+                instance = controllerObject.AddComponent(typeof(TouristController)) as TouristController;
             }
         }
         

@@ -331,8 +331,8 @@ public class GameGUIController : MonoBehaviour {
         // scene or one level before (because, we have a singleton here)
         if (instance == null) {
             // If we cant find an instance, we create it
-            GameObject temp = new GameObject("GameGUIController");
-            instance = temp.AddComponent(typeof(GameGUIController)) as GameGUIController;
+            GameObject controllerObject = new GameObject("GameGUIController");
+            instance = controllerObject.AddComponent(typeof(GameGUIController)) as GameGUIController;
         }
         
         return instance;

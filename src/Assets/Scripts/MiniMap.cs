@@ -298,23 +298,23 @@ public class MiniMap : AbstractMenuFading {
 	}
 
 	public void CalculateCoordinates() {
-		float currentMaxX = 50;
-		float currentMinX = 0;
-		float currentMaxY = 50;
-		float currentMinY = 0;
+		float currentMinX = 50;
+		float currentMaxX = 0;
+		float currentMinY = 50;
+		float currentMaxY = 0;
 		foreach(TemplePartCreator templePart in mapData) {
-			if(templePart.LevelPartData.x < currentMaxX) currentMaxX = templePart.LevelPartData.x;
-			if(templePart.LevelPartData.x > currentMinX) currentMinX = templePart.LevelPartData.x;
-			if(templePart.LevelPartData.y < currentMaxY) currentMaxY = templePart.LevelPartData.y;
-			if(templePart.LevelPartData.y > currentMinY) currentMinY = templePart.LevelPartData.y;
+			if(templePart.LevelPartData.x < currentMinX) currentMinX = templePart.LevelPartData.x;
+			if(templePart.LevelPartData.x > currentMaxX) currentMaxX = templePart.LevelPartData.x;
+			if(templePart.LevelPartData.y < currentMinY) currentMinY = templePart.LevelPartData.y;
+			if(templePart.LevelPartData.y > currentMaxY) currentMaxY = templePart.LevelPartData.y;
 		}
-		medianPosX = (currentMaxX + currentMinX) / 2.0f;
-		medianPosY = (currentMaxY + currentMinY) / 2.0f;
+		medianPosX = (currentMinX + currentMaxX) / 2.0f;
+		medianPosY = (currentMinY + currentMaxY) / 2.0f;
 		
-		minOffsetX = (medianPosX - currentMinX) * 64;
-		maxOffsetX = (medianPosX - currentMaxX) * 64;
-		minOffsetY = (medianPosY - currentMinY) * 64;
-		maxOffsetY = (medianPosY - currentMaxY) * 64;
+		minOffsetX = (medianPosX - currentMaxX) * 64;
+		maxOffsetX = (medianPosX - currentMinX) * 64;
+		minOffsetY = (medianPosY - currentMaxY) * 64;
+		maxOffsetY = (medianPosY - currentMinY) * 64;
 
 	}
 	

@@ -76,10 +76,10 @@ public class TutorialMenu : AbstractMenuBase {
 	
 	void Update() {
 		float scale = nativeVerticalResolution * 1.0f / UnityEngine.Screen.height;
-		UnityEngine.Vector2 holdPosition = new UnityEngine.Vector2( UnityEngine.Input.mousePosition.x * scale, (UnityEngine.Screen.height - UnityEngine.Input.mousePosition.y) * scale);
+		UnityEngine.Vector2 mousePosition = new UnityEngine.Vector2( UnityEngine.Input.mousePosition.x * scale, (UnityEngine.Screen.height - UnityEngine.Input.mousePosition.y) * scale);
 		currentTutorialIndex = -1;	
 		for(int i = 0; i < tutorialEntries.Length; i++) {
-			if(tutorialEntries[i].mouseOverArea.Contains( holdPosition)) {
+			if(tutorialEntries[i].mouseOverArea.Contains( mousePosition)) {
 				currentTutorialIndex = i;
 				break;
 			}
@@ -88,7 +88,7 @@ public class TutorialMenu : AbstractMenuBase {
 		currentInventoryIndex = -1;	
 		if(GameGUIController.Instance().ShowingInventory) {
 			for(int i = 0; i < inventoryTutorialEntries.Length; i++) {
-				if(inventoryTutorialEntries[i].mouseOverArea.Contains( holdPosition)) {
+				if(inventoryTutorialEntries[i].mouseOverArea.Contains( mousePosition)) {
 					currentInventoryIndex = i;
 					break;
 				}

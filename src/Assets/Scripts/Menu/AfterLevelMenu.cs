@@ -108,8 +108,8 @@ public class AfterLevelMenu : AbstractMenuFading
         }
 
         float yOffset = 0;
-        foreach (string whats in currentString) {
-            GUI.Label(new Rect(0, 650+yOffset, 1000, 80), whats);
+        foreach (string line in currentString) {
+            GUI.Label(new Rect(0, 650+yOffset, 1000, 80), line);
             yOffset += 50;
         }
 

@@ -141,10 +141,10 @@ public class ArrowTrap : MonoBehaviour
                 audio.Play();
                 // time has passed now, shoot a new arrow
                 GameObject newArrow = Instantiate(arrowPrefab, startPosition.position, transform.rotation) as GameObject;
-                ArrowTrapArrow newArrowArrowTrapArrow = newArrow.GetComponent<ArrowTrapArrow>();
-                if (newArrowArrowTrapArrow)
+                ArrowTrapArrow arrow = newArrow.GetComponent<ArrowTrapArrow>();
+                if (arrow)
                 {
-                    newArrowArrowTrapArrow.SetDirection(shootingDirection);
+                    arrow.SetDirection(shootingDirection);
                 }
             }
         }
