@@ -575,7 +575,7 @@ public class LevelBuilder : MonoBehaviour
                 if (previous.neighbourLevelParts[i] == null && previous.chestPosition != (CardinalDirection)i)
                 {
                     //if not at the border of the level-array
-                    if (((i == 4 && previous.x < levelDimensionX - 1) || (i == 3 && previous.x > 0) || (i == 1 && previous.y + offsetY > 0) || (i == 2 && previous.y + offsetY < levelDimensionY - 1)))
+                    if ((((CardinalDirection)i == CardinalDirection.West && previous.x < levelDimensionX - 1) || ((CardinalDirection)i == CardinalDirection.East && previous.x > 0) || ((CardinalDirection)i == CardinalDirection.North && previous.y + offsetY > 0) || ((CardinalDirection)i == CardinalDirection.South && previous.y + offsetY < levelDimensionY - 1)))
                     {
                         if (levelPartArray[previous.x + offsetX][previous.y + offsetY] == null)
                         {
