@@ -43,10 +43,9 @@ public class TreasureChest : MonoBehaviour
 				switch( fadeDirection ) 
 				{
 					case -1:
-						Color color = glowMaterial.color;
-						if( color.a > 0.0f )
+						if( glowMaterial.color.a > 0.0f )
 						{
-							color = glowMaterial.color;
+							Color color = glowMaterial.color;
 							color.a = color.a - (Time.deltaTime * fadeSpeed);
 							if (color.a <= 0.0f)
 							{
@@ -59,15 +58,15 @@ public class TreasureChest : MonoBehaviour
 					case 1:
 						if (glowMaterial.color.a < 1.0f) 
 						{
-							Color color1 = glowMaterial.color;
-							color1.a = color1.a + (Time.deltaTime * fadeSpeed);
-							if (color1.a >= 1.0f)
+							Color color = glowMaterial.color;
+							color.a = color.a + (Time.deltaTime * fadeSpeed);
+							if (color.a >= 1.0f)
 							{
-								color1.a = 1.0f;
+								color.a = 1.0f;
 								fadeDirection = -1;
 								timeUntilFade = 4f;
 							}
-							glowMaterial.color = color1;
+							glowMaterial.color = color;
 						}
 						break;
 				}
@@ -194,20 +193,20 @@ public class TreasureChest : MonoBehaviour
 		{
 			case 1:
 			{
-				goldMinimum = Mathf.RoundToInt(1f * 36f);
-				goldMaximum = Mathf.RoundToInt(1f * 84f);
+				goldMinimum = 36;
+				goldMaximum = 84;
 				break;
 			}
 			case 2:
 			{
-				goldMinimum = Mathf.RoundToInt(1f * 45f);
-				goldMaximum = Mathf.RoundToInt(1f * 105f);
+				goldMinimum = 45;
+				goldMaximum = 105;
 				break;
 			}
 			case 3:
 			{
-				goldMinimum = Mathf.RoundToInt(1f * 60f);
-				goldMaximum = Mathf.RoundToInt(1f * 140f);
+				goldMinimum = 60;
+				goldMaximum = 140;
 				break;
 			}
 		}

@@ -1033,32 +1033,26 @@ public class TemplePartCreator : MonoBehaviour {
 			} else {
 				bushCount = 0;
 			}
-			{
-				for(int i = 0, bushes = UnityEngine.Random.Range(bushCount/2, bushCount); i < bushes; i++) {
-					{
-						{
-							float randomX = 0f;
-							float randomZ = 0f;
-							if(UnityEngine.Random.Range(0, 2) == 0) {
-								randomX = UnityEngine.Random.Range(3f, 4f);
-								randomZ = UnityEngine.Random.Range(1f, 4.5f);
-							} else {
-								randomX = UnityEngine.Random.Range(1f, 4.5f);
-								randomZ = UnityEngine.Random.Range(3f, 4f);
-							}
-							if(UnityEngine.Random.Range(0, 2) == 0) {
-								randomX *= -1;
-							}
-							if(UnityEngine.Random.Range(0, 2) == 0) {
-								randomZ *= -1;
-							}
-							GameObject bush = Instantiate(BushPrefab, transform.position + (new Vector3(randomX, 0f, randomZ)), Quaternion.identity) as GameObject;
-							bush.transform.RotateAround(Vector3.up, UnityEngine.Random.Range(0f, 2f*Mathf.PI));
-							bush.transform.localScale *= UnityEngine.Random.Range(0.9f, 1.3f);
-							bush.transform.parent = transform;
-						}
-					}
+			for(int i = 0, bushes = UnityEngine.Random.Range(bushCount/2, bushCount); i < bushes; i++) {
+				float randomX = 0f;
+				float randomZ = 0f;
+				if(UnityEngine.Random.Range(0, 2) == 0) {
+					randomX = UnityEngine.Random.Range(3f, 4f);
+					randomZ = UnityEngine.Random.Range(1f, 4.5f);
+				} else {
+					randomX = UnityEngine.Random.Range(1f, 4.5f);
+					randomZ = UnityEngine.Random.Range(3f, 4f);
 				}
+				if(UnityEngine.Random.Range(0, 2) == 0) {
+					randomX *= -1;
+				}
+				if(UnityEngine.Random.Range(0, 2) == 0) {
+					randomZ *= -1;
+				}
+				GameObject bush = Instantiate(BushPrefab, transform.position + (new Vector3(randomX, 0f, randomZ)), Quaternion.identity) as GameObject;
+				bush.transform.RotateAround(Vector3.up, UnityEngine.Random.Range(0f, 2f*Mathf.PI));
+				bush.transform.localScale *= UnityEngine.Random.Range(0.9f, 1.3f);
+				bush.transform.parent = transform;
 			}
 		}
 	}

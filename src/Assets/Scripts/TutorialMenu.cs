@@ -75,7 +75,7 @@ public class TutorialMenu : AbstractMenuBase {
 	}
 	
 	void Update() {
-		float scale = nativeVerticalResolution * 1.0f / UnityEngine.Screen.height;
+		float scale = nativeVerticalResolution / UnityEngine.Screen.height;
 		UnityEngine.Vector2 mousePosition = new UnityEngine.Vector2( UnityEngine.Input.mousePosition.x * scale, (UnityEngine.Screen.height - UnityEngine.Input.mousePosition.y) * scale);
 		currentTutorialIndex = -1;	
 		for(int i = 0; i < tutorialEntries.Length; i++) {

@@ -27,8 +27,6 @@ public class SpringWell : AbstractMenuFading
 	public new void OnGUI()
 	{
 		base.OnGUI();
-
-		base.OnGUI();
 		GUI.DrawTexture(new Rect((ScaledScreenWidth - 768) / 2, (nativeVerticalResolution - 512) / 2, 768, 512), backgroundBox);
 		
 		GUI.BeginGroup(new Rect((ScaledScreenWidth - 628) / 2, (nativeVerticalResolution - 372) / 2, 628, 372));
