@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the exit and the menus after a level, Save & Quit, the Golden Skull, the final exit, the achievement pop-up.
+// The exit and the menus after a level, Save & Quit, the Golden Skull, the final exit, the achievement pop-up.
 public class BetweenLevelsTests
 {
 	// Walks the tourist as a player would: reads the rooms and doorways off the `objects` listing and clicks the

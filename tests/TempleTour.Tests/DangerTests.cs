@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 4's dangers (pit traps, the snake monster, arrow traps, skeletons) and the Game Over screen.
+// Dangers (pit traps, the snake monster, arrow traps, skeletons) and the Game Over screen.
 // Pits and snakes come from level 2 on, so those tests start a game saved at level 2: with seed 202 the way
 // to its pit room (230, 260) goes west and north five rooms; with seed 229 the way to its snake room (240, 290)
 // goes west one room, north five and east one. Seeds 560 and 1 build level 1 with an arrow trap in the room

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 2's jobs: start-up, main menu, audio settings, saved progress.
+// Start-up, main menu, audio settings, saved progress.
 public class FrontEndTests
 {
 	static Play ToMainMenu(Play p)

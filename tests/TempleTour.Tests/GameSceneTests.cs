@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 3's jobs in "GameMainScene": a new game, and the HUD with its menus and tutorials.
+// A new game in "GameMainScene", and the HUD with its menus and tutorials.
 // Seed 1 builds level 1 with the entry room at (240, 240), its door to the south and a skeleton in the room beyond;
 // seed 15 builds the same, without the floor vines of seed 1's room beyond (their pop-up would come first).
 public class GameSceneTests

@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 3's level generation: every room reachable from the entry, no two rooms in one place, one exit and one key
+// Level generation: every room reachable from the entry, no two rooms in one place, one exit and one key
 // (the Golden Skull's pillar instead on level index 24), and as many chests and traps as the level's LevelData asks for.
 public class GenerationTests
 {

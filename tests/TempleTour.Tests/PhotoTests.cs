@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 4's photographing: artefacts, the flash and its cooldown, the photo menu and its combos.
+// Photographing: artefacts, the flash and its cooldown, the photo menu and its combos.
 // Seed 2760 builds level 1 with a statue at (250, 244) in the room east of the entry (240, 240) and,
 // one door further south, skeletons at (251.5, 231.5) and (248.5, 228.5). Seed 9 builds it with a skeleton
 // at (241.5, 221.5), two doors south of the entry. Subtitles are checked by their form, since the words

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 4's jobs, part 1: walking through the level's rooms, collecting, and what a pause holds still.
+// Walking through the level's rooms, collecting, and what a pause holds still.
 // Seed 39 builds level 1 with the entry room at (240, 240), south of it (240, 230), then west (+x) (250, 230);
 // seed 371 builds the same three rooms, with floor vines at (254, 230).
 // Seed 353 builds level 1 without a skeleton: the entry room at (240, 240) leads east (-x) to (230, 240), north to

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the shop (items, upgrades, not enough gold, Next Level) and the real-money gold packs through Kongregate.
+// The shop (items, upgrades, not enough gold, Next Level) and the real-money gold packs through Kongregate.
 public class ShopTests
 {
 	// the shop's rows, top to bottom
