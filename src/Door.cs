@@ -77,7 +77,8 @@ public class Door : MonoBehaviour
         {
             // stop at the target once this frame's step would reach or pass it
             float step = speed * Time.deltaTime;
-            if (Vector3.SqrMagnitude(transform.position - targetPosition) > 0.01 && Vector3.SqrMagnitude(transform.position - targetPosition) > step * step)
+            float sqrDistance = Vector3.SqrMagnitude(transform.position - targetPosition);
+            if (sqrDistance > 0.01 && sqrDistance > step * step)
             {
                 transform.position += direction * speed * Time.deltaTime;
             }
